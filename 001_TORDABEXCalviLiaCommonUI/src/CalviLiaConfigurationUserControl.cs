@@ -2,6 +2,7 @@ using TORDABEX.CalviLia.Common.Configurations;
 using TORDABEX.CalviLia.Common.Configurations.ConfigurationSavingProcess;
 using TORDABEX.CalviLia.Common.Configurations.Settings;
 using TORDABEX.CalviLia.Common.Configurations.UserConfiguration;
+using TORDABEX.CalviLia.Common.Logging;
 using TORDABEX.CalviLia.Common.UI.Properties;
 using TORDABEX.CalviLia.Communications;
 using System;
@@ -214,6 +215,7 @@ namespace TORDABEX.CalviLia.Common.UI
 
         private void Log(string message)
         {
+            Logger.LogInfo(LogSources.CalviLiaSettings, message);
         }
 
         private void Enable(Button button, bool enable)

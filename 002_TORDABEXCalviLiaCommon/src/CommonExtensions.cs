@@ -88,7 +88,7 @@ namespace TORDABEX.CalviLia.Common
             string res = "";
             for (int i = 0; i < array.Length; i++)
             {
-                res = res + array[i];
+                res = res + (i > 0 ? ";" : "") + array[i];
             }
             return res;
         }

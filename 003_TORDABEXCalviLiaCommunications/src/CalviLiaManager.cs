@@ -60,7 +60,7 @@ namespace TORDABEX.CalviLia.Communications
                     commModule = new EthernetCommModule(panelId);
                     listener = new EthernetCommModuleListener(panelId);
                     break;
-                case CommunicationModuleType.SerialPort:
+                case CommunicationModuleType.RS232:
                     commModule = new RS232CommModule();
                     listener = new RS232CommModuleListener();
                     break;
@@ -140,7 +140,7 @@ namespace TORDABEX.CalviLia.Communications
                 // panel in between; that case takes the else branch.
                 if (panels.TryRemove(panelId, out processData))
                 {
-                    // The comm module is not stopped on this path, only in StopAllPanels.
+                    processData.CommModule.Stop();
                     processData.Listener.Stop();
                     processData.ToOtherSysteEventSender.Stop();
                     Logger.LogInfo(LogSources.CalviLiaManager, "Panel '" + panelId + "' stopped.");

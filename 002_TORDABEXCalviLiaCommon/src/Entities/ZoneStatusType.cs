@@ -75,6 +75,16 @@ namespace TORDABEX.CalviLia.Common.Entities
         /// Indicates a zone failure due to magnetic contaminated detection, 
         /// device position changed, device case open. 
         /// </summary>
-        GeneralFailure = 11
+        GeneralFailure = 11,
+
+        /// <summary>
+        /// Normally closed contact; the type a zone takes when the panel's settings can't be read.
+        /// </summary>
+        NormallyClosed = 12,
+
+        /// <summary>
+        /// The zone is not in use.
+        /// </summary>
+        Unknown = 0xFF
     }
 }

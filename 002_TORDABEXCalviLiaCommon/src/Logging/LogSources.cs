@@ -51,5 +51,10 @@ namespace TORDABEX.CalviLia.Common.Logging
         /// XProtect Smart Client general messages
         /// </summary>
         MilestonePlugin_Client = 8,
+
+        /// <summary>
+        /// Requests and replies exchanged with the panel by the communication modules
+        /// </summary>
+        Remoting = 9,
     }
 }

@@ -44,7 +44,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
         /// Inicializa o modulo de comunicação Ethernet com as definições informadas.
         /// </summary>
         /// <param name="settings"></param>
-        public void Init(CalviLiaSettings settings)
+        public virtual void Init(CalviLiaSettings settings)
         {
             _settings = settings;
 
@@ -67,16 +67,17 @@ namespace TORDABEX.CalviLia.Communications.Modules
             }
 
             /// Inicia task para verificar se socket está conectado.
-            _checkSocketConnectedTask = new Task(Run, _checkSocketCancellationToken.Token);
-            // The task can be cancelled only through Stop. Calling Init again starts a second loop
-            // on the same token.
+            _checkSocketConnectedTask = new Task(Run);
+            // The loop ends only through Stop; the task takes no token, so that it still runs and
+            // closes the socket when Stop comes before it starts. Calling Init again starts a
+            // second loop on the same token.
             _checkSocketConnectedTask.Start();
         }
 
         /// <summary>
         /// Cancela a task que verifica se o socket está conectado.
         /// </summary>
-        public void Stop()
+        public virtual void Stop()
         {
             _checkSocketCancellationToken.Cancel();
         }
@@ -237,11 +238,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
                             // middle.
                             lock (_syncObject)
                             {
-                                success = GetZoneDetailedStatus_partial(_crypto, userCode, command, data.ToArray(), out handshake, EthernetCommModule.BUFFER_SIZE);
-
-                                /// Prepare for next resynchronization
-                                /// This does not guarantee the IV will be equals. May fail.
-                                _crypto.RecreateIV();
+                                success = GetZoneDetailedStatus_partial(userCode, command, data.ToArray(), out handshake, EthernetCommModule.BUFFER_SIZE);
                             }
                         }
                         catch (Exception ex)
@@ -285,7 +282,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
         /// Sends one padded, encrypted request and parses the reply. It returns false on an empty
         /// reply or a parse failure. The caller must hold the sync lock.
         /// </summary>
-        private bool GetZoneDetailedStatus_partial(ICryptoManager crypto, string userCode, ProtocolCommandsForRequests command, byte[] data, out Handshake handshake, int expectedDataSize = EthernetCommModule.BUFFER_SIZE)
+        private bool GetZoneDetailedStatus_partial(string userCode, ProtocolCommandsForRequests command, byte[] data, out Handshake handshake, int expectedDataSize = EthernetCommModule.BUFFER_SIZE)
         {
             // The handshake is created first so the request is on it even when the method returns
             // false.
@@ -296,12 +293,8 @@ namespace TORDABEX.CalviLia.Communications.Modules
 
             var rawRequestData = request.FillRawData();
 
-            var rawRequestDataCompleteWithZero = CompleteWithZeros(rawRequestData, 16); //16 = BlockSize
-
-            var cipherRequestData = crypto.Encrypt(rawRequestDataCompleteWithZero);
-
             List<byte> response;
-            SendReceive(cipherRequestData, expectedDataSize, out response);
+            var responseData = Exchange(rawRequestData, 16, expectedDataSize, out response); //16 = BlockSize
 
             // An empty receive is treated as a failed exchange before any decryption is tried.
             if ((response.Count == 0))
@@ -310,7 +303,6 @@ namespace TORDABEX.CalviLia.Communications.Modules
                 return false;
             }
 
-            var responseData = crypto.Decrypt(response.ToArray());
             handshake.Response = new ResponseMessage(responseData);
             handshake.Response.EncryptedBytes = response;
             string message;
@@ -432,12 +424,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
                             // Encrypt, exchange, decrypt and the IV step all run under one lock so
                             // two callers cannot interleave their cipher state on the shared
                             // socket.
-                            byte[] cipherRequestData = _crypto.Encrypt(rawRequestData);
-                            SendReceive(cipherRequestData, expectedDataSize, out response);
-                            responseData = _crypto.Decrypt(response.ToArray());
-
-                            /// Prepare for next resynchronization
-                            _crypto.RecreateIV();
+                            responseData = Exchange(rawRequestData, 0, expectedDataSize, out response);
                         }
                     }
                     catch (Exception ex)
@@ -486,6 +473,23 @@ namespace TORDABEX.CalviLia.Communications.Modules
 
             Logger.LogError(LogSources.Remoting, "Failed to request message: " + $"UseCode=<hidden>, command={command}, data=<<{data.PrintAsDec()}>>.");
             return false;
+        }
+
+        /// <summary>
+        /// One exchange on the connection: the raw request (padded with zeros to blockSize when one
+        /// is given) is encrypted and sent, the reply is received and decrypted, and the IV moves
+        /// on for the next exchange. The caller must hold the sync lock.
+        /// </summary>
+        protected virtual byte[] Exchange(byte[] rawRequestData, int blockSize, int expectedDataSize, out List<byte> response)
+        {
+            var cipherRequestData = _crypto.Encrypt(blockSize > 0 ? CompleteWithZeros(rawRequestData, blockSize) : rawRequestData);
+            SendReceive(cipherRequestData, expectedDataSize, out response);
+            var responseData = _crypto.Decrypt(response.ToArray());
+
+            /// Prepare for next resynchronization
+            /// This does not guarantee the IV will be equals. May fail.
+            _crypto.RecreateIV();
+            return responseData;
         }
 
         private void SendReceive(byte[] requestBytes, int expectedDataSize, out List<byte> encryptedResponseBytes)

@@ -24,9 +24,9 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 			for (int i = 0; i < expansionsCount; i++)
 			{
 				var expansion = new InputExpansion();
-				// Every expansion reads the same byte 3. Only its bits 0 and 1 feed the presence
-				// state.
-				var bits = CommunicationUtils.GetBitsFromByte(data, 3);
+				// Each expansion reads byte 3 of its own 5-byte slot. Only its bits 0 and 1 feed
+				// the presence state.
+				var bits = CommunicationUtils.GetBitsFromByte(data, i * 5 + 3);
 
 				expansion.SetPresenceStatus(bits[0], bits[1]);
 				this.InputExpansions.Add(expansion);

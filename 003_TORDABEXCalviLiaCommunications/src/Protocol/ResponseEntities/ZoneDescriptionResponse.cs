@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TORDABEX.CalviLia.Common.Configurations.Zones;
 using TORDABEX.CalviLia.Common.Configurations;
 using TORDABEX.CalviLia.Common.Entities;
 

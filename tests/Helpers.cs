@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using TORDABEX.CalviLia.Common.Configurations;
+using TORDABEX.CalviLia.Common.Configurations.ConfigurationSavingProcess;
+using TORDABEX.CalviLia.Common.Configurations.UserConfiguration;
+using TORDABEX.CalviLia.Communications;
+using Xunit;
+
+// The manager is a process-wide singleton and some tests read the console: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TORDABEX.CalviLia.Tests
+{
+    /// <summary>
+    /// The panel stand-in of stubs/ in its own process, over TCP or over a socat pty pair.
+    /// </summary>
+    internal sealed class StandIn : IDisposable
+    {
+        private static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
+        private readonly Process _process;
+        private readonly Process _socat;
+        private readonly List<string> _lines = new List<string>();
+
+        public int Port { get; }
+
+        /// <summary>
+        /// The end of the pty pair that the module opens.
+        /// </summary>
+        public string SerialPath { get; }
+
+        public StandIn(string model = "TP8_88P", bool serial = false, string userCode = null)
+        {
+            string where = "tcp " + FreePort();
+            if (serial)
+            {
+                string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                SerialPath = Path.Combine(dir, "module");
+                _socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={SerialPath} pty,raw,echo=0,link={dir}/panel") { UseShellExecute = false });
+                Wait(() => File.Exists(SerialPath) && File.Exists(dir + "/panel"), "the pty pair");
+                where = "serial " + dir + "/panel";
+            }
+            var info = new ProcessStartInfo("mono", $"\"{Folder}/PanelStandIn.exe\" {where} {model} \"{Folder}/layout.txt\" {userCode}")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            _process = Process.Start(info);
+            _process.OutputDataReceived += (s, e) => { lock (_lines) if (e.Data != null) _lines.Add(e.Data); };
+            _process.ErrorDataReceived += (s, e) => { lock (_lines) if (e.Data != null) _lines.Add(e.Data); };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+            string ready = WaitFor(serial ? "Serving" : "Listening on");
+            if (!serial) Port = int.Parse(Regex.Match(ready, @":(\d+)").Groups[1].Value);
+        }
+
+        /// <summary>
+        /// A free port below 32768, since the settings keep the port in a short.
+        /// </summary>
+        private static int FreePort()
+        {
+            for (int port = 20000 + new Random().Next(10000); ; port++)
+            {
+                try
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, port);
+                    listener.Start();
+                    listener.Stop();
+                    return port;
+                }
+                catch (SocketException)
+                {
+                }
+            }
+        }
+
+        public void Send(string line)
+        {
+            _process.StandardInput.WriteLine(line);
+            WaitFor("Changed: " + line);
+        }
+
+        public string[] Lines
+        {
+            get { lock (_lines) return _lines.ToArray(); }
+        }
+
+        public string WaitFor(string text, int count = 1)
+        {
+            Wait(() => Lines.Count(l => l.Contains(text)) >= count, "'" + text + "' from the stand-in");
+            return Lines.First(l => l.Contains(text));
+        }
+
+        public void Kill()
+        {
+            if (!_process.HasExited) _process.Kill();
+            _process.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Kill();
+            if (_socat != null && !_socat.HasExited) _socat.Kill();
+        }
+
+        public static void Wait(Func<bool> condition, string what, int seconds = 20)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds) throw new TimeoutException("Waited in vain for " + what);
+                Thread.Sleep(20);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The host's event sender: drains the shared queue whenever the shared event is set.
+    /// </summary>
+    internal sealed class RecordingEventSender : IToOtherSystemEventSender
+    {
+        private readonly List<IntraSystemsMessage> _messages = new List<IntraSystemsMessage>();
+        private ConcurrentQueue<IntraSystemsMessage> _queue;
+        private AutoResetEvent _are;
+        private volatile bool _running;
+
+        public void Init(CalviLiaSettings settings, ConcurrentQueue<IntraSystemsMessage> sharedQueue, AutoResetEvent sharedARE)
+        {
+            _queue = sharedQueue;
+            _are = sharedARE;
+        }
+
+        public void Start()
+        {
+            _running = true;
+            new Thread(() =>
+            {
+                while (_running)
+                {
+                    if (!_are.WaitOne(100)) continue;
+                    while (_queue.TryDequeue(out IntraSystemsMessage message))
+                        lock (_messages) _messages.Add(message);
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Stop()
+        {
+            _running = false;
+        }
+
+        /// <summary>
+        /// Messages queued and not drained (the sender drains nothing after Stop).
+        /// </summary>
+        public int Pending
+        {
+            get { return _queue.Count; }
+        }
+
+        public IntraSystemsMessage[] Messages
+        {
+            get { lock (_messages) return _messages.ToArray(); }
+        }
+
+        public IntraSystemsMessage WaitFor(Func<IntraSystemsMessage, bool> match, string what)
+        {
+            StandIn.Wait(() => Messages.Any(match), what);
+            return Messages.First(match);
+        }
+    }
+
+    internal sealed class SaverState : IConfigurationSaverState
+    {
+        public int Percentage { get; set; }
+        public string Message { get; set; }
+    }
+
+    /// <summary>
+    /// The host's configuration saver: keeps what it is given and reports to its caller.
+    /// </summary>
+    internal sealed class RecordingSaver : IConfigurationSaver
+    {
+        public IDictionary<int, IItemData> Programs { get; set; }
+        public IDictionary<int, IItemData> Zones { get; set; }
+        public IDictionary<int, IItemData> Outputs { get; set; }
+        public ICallerToConfigurationSaver Caller { get; set; }
+        public bool FinishedOk { get; private set; }
+        public bool Cancelled { get; private set; }
+
+        public void RunAsync()
+        {
+            RunSync();
+        }
+
+        public void RunSync()
+        {
+            var state = new SaverState { Percentage = 100, Message = Programs.Count + " programs, " + Zones.Count + " zones" };
+            Caller?.ShowSaveProgress(new ProgressChangedEventArgs(state.Percentage, state));
+            Caller?.ShowSaveProgressEnd(new RunWorkerCompletedEventArgs(state, null, false));
+            FinishedOk = true;
+        }
+
+        public void Cancel()
+        {
+            Cancelled = true;
+        }
+    }
+
+    /// <summary>
+    /// A panel registered in the manager under its own id, against its own stand-in.
+    /// </summary>
+    internal sealed class TestPanel : IDisposable
+    {
+        private static int _count;
+
+        public string Id { get; } = "panel" + Interlocked.Increment(ref _count);
+        public StandIn StandIn { get; }
+        public RecordingEventSender Sender { get; } = new RecordingEventSender();
+        public CalviLiaSettings Settings { get; }
+        public string InitMessage { get; }
+
+        public TestPanel(string model = "TP8_88P", bool serial = false)
+        {
+            StandIn = new StandIn(model, serial);
+            var dic = serial
+                ? new Dictionary<string, string> { { "CommunicationModuleType", "RS232" }, { "RS232_PortName", StandIn.SerialPath } }
+                : new Dictionary<string, string> { { "Ethernet_IP", "127.0.0.1" }, { "Ethernet_Port", StandIn.Port.ToString() } };
+            dic["PanelId"] = Id;
+            Settings = CalviLiaSettings.From(dic);
+            CalviLiaManager.Instance.Init(Id, Settings, Sender, out string message);
+            InitMessage = message;
+        }
+
+        public CalviLiaUserConfiguration UpdateConfiguration()
+        {
+            Assert.True(CalviLiaManager.Instance.UpdateConfiguration(Id, new RecordingSaver(), out CalviLiaUserConfiguration conf, out _, out string message), message);
+            return conf;
+        }
+
+        public void Dispose()
+        {
+            CalviLiaManager.Instance.Stop(Id);
+            StandIn.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Collects what is written to the console (the libraries' log) while it is in use.
+    /// </summary>
+    internal sealed class ConsoleCapture : IDisposable
+    {
+        private readonly TextWriter _original = Console.Out;
+        private readonly StringWriter _writer = new StringWriter();
+        private readonly TextWriter _synchronized;
+
+        public ConsoleCapture()
+        {
+            _synchronized = TextWriter.Synchronized(_writer);
+            Console.SetOut(_synchronized);
+        }
+
+        public string Text
+        {
+            get { lock (_synchronized) return _writer.ToString(); }
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(_original);
+        }
+    }
+}
