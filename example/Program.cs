@@ -19,15 +19,19 @@ using TORDABEX.CalviLia.Communications.Protocol;
 
 namespace CalviLiaExample
 {
-    internal class ConsoleEventSender : IToOtherSystemEventSender
+    /// <summary>
+    /// Drains the shared queue whenever the shared event is set, handing on each message.
+    /// </summary>
+    public class EventSender : IToOtherSystemEventSender
     {
-        private ConcurrentQueue<IntraSystemsMessage> _queue;
         private AutoResetEvent _are;
         private volatile bool _running;
 
+        protected ConcurrentQueue<IntraSystemsMessage> Queue { get; private set; }
+
         public void Init(CalviLiaSettings settings, ConcurrentQueue<IntraSystemsMessage> sharedQueue, AutoResetEvent sharedARE)
         {
-            _queue = sharedQueue;
+            Queue = sharedQueue;
             _are = sharedARE;
         }
 
@@ -38,9 +42,9 @@ namespace CalviLiaExample
             {
                 while (_running)
                 {
-                    _are.WaitOne(500);
-                    while (_running && _queue.TryDequeue(out IntraSystemsMessage m))
-                        Console.WriteLine("EVENT {0} source={1} id={2} description='{3}' panel={4}", m.MessageId, m.Source, m.ItemId, m.ItemDescription, m.PanelId);
+                    if (!_are.WaitOne(100)) continue;
+                    while (_running && Queue.TryDequeue(out IntraSystemsMessage message))
+                        Handle(message);
                 }
             }) { IsBackground = true }.Start();
         }
@@ -49,9 +53,14 @@ namespace CalviLiaExample
         {
             _running = false;
         }
+
+        protected virtual void Handle(IntraSystemsMessage m)
+        {
+            Console.WriteLine("EVENT {0} source={1} id={2} description='{3}' panel={4}", m.MessageId, m.Source, m.ItemId, m.ItemDescription, m.PanelId);
+        }
     }
 
-    internal class SaverState : IConfigurationSaverState
+    public class SaverState : IConfigurationSaverState
     {
         public int Percentage { get; set; }
         public string Message { get; set; }
@@ -60,13 +69,14 @@ namespace CalviLiaExample
     /// <summary>
     /// Prints each program and zone that it is given, reporting progress to its caller.
     /// </summary>
-    internal class ConsoleConfigurationSaver : IConfigurationSaver
+    public class ConfigurationSaver : IConfigurationSaver
     {
         public IDictionary<int, IItemData> Programs { get; set; }
         public IDictionary<int, IItemData> Zones { get; set; }
         public IDictionary<int, IItemData> Outputs { get; set; }
         public ICallerToConfigurationSaver Caller { get; set; }
         public bool FinishedOk { get; private set; }
+        public bool Cancelled { get; private set; }
 
         public void RunAsync()
         {
@@ -80,19 +90,21 @@ namespace CalviLiaExample
                 items.Add("program " + program.Id + " '" + program.Name + "'");
             foreach (IItemData zone in Zones.Values)
                 items.Add("zone " + zone.Id + " '" + zone.Name + "' " + string.Join(" ", zone.Properties));
+            Cancelled = false;
             var state = new SaverState();
-            for (int i = 0; i < items.Count; i++)
+            for (int i = 0; i < items.Count && !Cancelled; i++)
             {
                 Console.WriteLine("SAVE " + items[i]);
                 state = new SaverState { Percentage = (i + 1) * 100 / items.Count, Message = items[i] };
                 Caller?.ShowSaveProgress(new ProgressChangedEventArgs(state.Percentage, state));
             }
-            FinishedOk = true;
-            Caller?.ShowSaveProgressEnd(new RunWorkerCompletedEventArgs(state, null, false));
+            FinishedOk = !Cancelled;
+            Caller?.ShowSaveProgressEnd(new RunWorkerCompletedEventArgs(state, null, Cancelled));
         }
 
         public void Cancel()
         {
+            Cancelled = true;
         }
     }
 
@@ -131,9 +143,9 @@ namespace CalviLiaExample
             string zoneId = args.Length > next + 2 ? args[next + 2] : "1";
 
             CalviLiaManager manager = CalviLiaManager.Instance;
-            manager.Init(panelId, settings, new ConsoleEventSender(), out string message);
+            manager.Init(panelId, settings, new EventSender(), out string message);
             Console.WriteLine("Init: " + message);
-            if (!manager.UpdateConfiguration(panelId, new ConsoleConfigurationSaver(), out CalviLiaUserConfiguration conf, out ICalviLiaModel model, out message))
+            if (!manager.UpdateConfiguration(panelId, new ConfigurationSaver(), out CalviLiaUserConfiguration conf, out ICalviLiaModel model, out message))
             {
                 Console.WriteLine("UpdateConfiguration failed: " + message);
                 manager.Stop(panelId);
@@ -181,13 +193,13 @@ namespace CalviLiaExample
         {
             var control = new CalviLiaConfigurationUserControl();
             control.SetSettings(new Dictionary<string, string> { { "Ethernet_IP", ip }, { "Ethernet_Port", port } });
-            control.ConfigurationSaver = new ConsoleConfigurationSaver();
+            control.ConfigurationSaver = new ConfigurationSaver();
             control.ConfigurationChangedByUser += (sender, e) =>
             {
                 control.ConfigurationIsValid(out string validation);
                 Console.WriteLine("ConfigurationIsValid: " + validation);
             };
-            CalviLiaManager.Instance.Init(control.Settings.PanelId, control.Settings, new ConsoleEventSender(), out string message);
+            CalviLiaManager.Instance.Init(control.Settings.PanelId, control.Settings, new EventSender(), out string message);
             Console.WriteLine("Init: " + message);
 
             var form = new Form { Text = "CalviLia settings", ClientSize = control.Size };

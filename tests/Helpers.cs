@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,8 +9,8 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using TORDABEX.CalviLia.Common.Configurations;
-using TORDABEX.CalviLia.Common.Configurations.ConfigurationSavingProcess;
 using TORDABEX.CalviLia.Common.Configurations.UserConfiguration;
+using CalviLiaExample;
 using TORDABEX.CalviLia.Communications;
 using Xunit;
 
@@ -126,38 +125,15 @@ namespace TORDABEX.CalviLia.Tests
     }
 
     /// <summary>
-    /// The host's event sender: drains the shared queue whenever the shared event is set.
+    /// The example host's event sender, keeping what it drains.
     /// </summary>
-    internal sealed class RecordingEventSender : IToOtherSystemEventSender
+    internal sealed class RecordingEventSender : EventSender
     {
         private readonly List<IntraSystemsMessage> _messages = new List<IntraSystemsMessage>();
-        private ConcurrentQueue<IntraSystemsMessage> _queue;
-        private AutoResetEvent _are;
-        private volatile bool _running;
 
-        public void Init(CalviLiaSettings settings, ConcurrentQueue<IntraSystemsMessage> sharedQueue, AutoResetEvent sharedARE)
+        protected override void Handle(IntraSystemsMessage message)
         {
-            _queue = sharedQueue;
-            _are = sharedARE;
-        }
-
-        public void Start()
-        {
-            _running = true;
-            new Thread(() =>
-            {
-                while (_running)
-                {
-                    if (!_are.WaitOne(100)) continue;
-                    while (_queue.TryDequeue(out IntraSystemsMessage message))
-                        lock (_messages) _messages.Add(message);
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            _running = false;
+            lock (_messages) _messages.Add(message);
         }
 
         /// <summary>
@@ -165,7 +141,7 @@ namespace TORDABEX.CalviLia.Tests
         /// </summary>
         public int Pending
         {
-            get { return _queue.Count; }
+            get { return Queue.Count; }
         }
 
         public IntraSystemsMessage[] Messages
@@ -177,43 +153,6 @@ namespace TORDABEX.CalviLia.Tests
         {
             StandIn.Wait(() => Messages.Any(match), what);
             return Messages.First(match);
-        }
-    }
-
-    internal sealed class SaverState : IConfigurationSaverState
-    {
-        public int Percentage { get; set; }
-        public string Message { get; set; }
-    }
-
-    /// <summary>
-    /// The host's configuration saver: keeps what it is given and reports to its caller.
-    /// </summary>
-    internal sealed class RecordingSaver : IConfigurationSaver
-    {
-        public IDictionary<int, IItemData> Programs { get; set; }
-        public IDictionary<int, IItemData> Zones { get; set; }
-        public IDictionary<int, IItemData> Outputs { get; set; }
-        public ICallerToConfigurationSaver Caller { get; set; }
-        public bool FinishedOk { get; private set; }
-        public bool Cancelled { get; private set; }
-
-        public void RunAsync()
-        {
-            RunSync();
-        }
-
-        public void RunSync()
-        {
-            var state = new SaverState { Percentage = 100, Message = Programs.Count + " programs, " + Zones.Count + " zones" };
-            Caller?.ShowSaveProgress(new ProgressChangedEventArgs(state.Percentage, state));
-            Caller?.ShowSaveProgressEnd(new RunWorkerCompletedEventArgs(state, null, false));
-            FinishedOk = true;
-        }
-
-        public void Cancel()
-        {
-            Cancelled = true;
         }
     }
 
@@ -244,7 +183,7 @@ namespace TORDABEX.CalviLia.Tests
 
         public CalviLiaUserConfiguration UpdateConfiguration()
         {
-            Assert.True(CalviLiaManager.Instance.UpdateConfiguration(Id, new RecordingSaver(), out CalviLiaUserConfiguration conf, out _, out string message), message);
+            Assert.True(CalviLiaManager.Instance.UpdateConfiguration(Id, new ConfigurationSaver(), out CalviLiaUserConfiguration conf, out _, out string message), message);
             return conf;
         }
 

@@ -1,3 +1,4 @@
+using CalviLiaExample;
 using System;
 using System.Linq;
 using TORDABEX.CalviLia.Common.Configurations;
@@ -57,7 +58,7 @@ namespace TORDABEX.CalviLia.Tests
         {
             using (var panel = new TestPanel("TP20_440"))
             {
-                var saver = new RecordingSaver();
+                var saver = new ConfigurationSaver();
                 using (var console = new ConsoleCapture())
                 {
                     Assert.True(Manager.UpdateConfiguration(panel.Id, saver, out CalviLiaUserConfiguration conf, out ICalviLiaModel model, out string message));
@@ -73,7 +74,7 @@ namespace TORDABEX.CalviLia.Tests
                     Assert.Same(conf.Zones, saver.Zones);
                     Assert.Same(Manager, saver.Caller);
                     Assert.True(saver.FinishedOk);
-                    Assert.Contains("Item Save process ended: 100% - 3 programs, 4 zones", console.Text);
+                    Assert.Contains("Item Save process ended: 100% - zone 5 'Server room'", console.Text);
                 }
                 // 16 zones of 8 bytes: 15 and 1; descriptions up to the last zone in use (5): 4 and 1.
                 Assert.Contains("RequestForZoneSettings [0x01 0x00 0x0F 0x00 ] -> Ack", panel.StandIn.Lines);
@@ -100,7 +101,7 @@ namespace TORDABEX.CalviLia.Tests
         [Fact]
         public void UpdateConfigurationOfAnUnknownPanelReportsIt()
         {
-            Assert.False(Manager.UpdateConfiguration("nowhere", new RecordingSaver(), out CalviLiaUserConfiguration conf, out ICalviLiaModel model, out string message));
+            Assert.False(Manager.UpdateConfiguration("nowhere", new ConfigurationSaver(), out CalviLiaUserConfiguration conf, out ICalviLiaModel model, out string message));
             Assert.Null(conf);
             Assert.Contains("nowhere", message);
             Assert.Throws<ArgumentException>(() => CalviLiaModel.GetModel(0));

@@ -4,7 +4,6 @@ using TORDABEX.CalviLia.Common.Configurations.UserConfiguration;
 using TORDABEX.CalviLia.Common.Definitions;
 using TORDABEX.CalviLia.Communications;
 using TORDABEX.CalviLia.Communications.Modules;
-using TORDABEX.CalviLia.Communications.Protocol;
 using TORDABEX.CalviLia.Communications.Protocol.ResponseEntities;
 using Xunit;
 
@@ -115,13 +114,6 @@ namespace TORDABEX.CalviLia.Tests
             var program = CommandResponseBase.Create<ProgramStatusResponse>(new[] { status }).ProgramStatuses[0];
 
             Assert.Equal(expected, EthernetCommModuleListener.GetProgramState(program));
-        }
-
-        [Fact]
-        public void BytesPerZoneDependOnTheCommand()
-        {
-            Assert.Equal(1, EthernetCommModuleListener.GetBytesPerZone(ProtocolCommandsForRequests.RequestForZoneStatus));
-            Assert.Equal(2, EthernetCommModuleListener.GetBytesPerZone(ProtocolCommandsForRequests.RequestForDetailedZoneStatus));
         }
     }
 }

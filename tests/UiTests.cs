@@ -1,3 +1,4 @@
+using CalviLiaExample;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -91,7 +92,7 @@ namespace TORDABEX.CalviLia.Tests
                 form.Controls.Add(control);
                 form.Show();
                 control.SetSettings(new Dictionary<string, string> { { "Ethernet_IP", "127.0.0.1" }, { "Ethernet_Port", standIn.Port.ToString() } });
-                control.ConfigurationSaver = new RecordingSaver();
+                control.ConfigurationSaver = new ConfigurationSaver();
                 string panelId = control.Settings.PanelId;
                 CalviLiaManager.Instance.Init(panelId, control.Settings, new RecordingEventSender(), out _);
                 var button = Find<Button>(control, "btnLoadConfiguration");
@@ -121,7 +122,7 @@ namespace TORDABEX.CalviLia.Tests
         [Fact]
         public void SaveProgressFormShowsProgressAndAsksBeforeCancellingASave()
         {
-            var saver = new RecordingSaver();
+            var saver = new ConfigurationSaver();
             var form = new SaveProgressForm(saver);
             form.Show();
             form.Updateprogress(new SaverState { Percentage = 5, Message = "zone 1" });
