@@ -17,7 +17,8 @@ namespace TORDABEX.CalviLia.Communications.Modules
         }
 
         /// <summary>
-        /// Opens the port that the settings name, with SerialPort's default line settings.
+        /// Opens the port that the settings name, with SerialPort's default line settings; a reply
+        /// is awaited as long as over a socket.
         /// </summary>
         public override void Init(CalviLiaSettings settings)
         {
