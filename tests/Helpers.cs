@@ -36,7 +36,7 @@ namespace TORDABEX.CalviLia.Tests
         /// </summary>
         public string SerialPath { get; }
 
-        public StandIn(string model = "TP8_88P", bool serial = false, string userCode = null)
+        public StandIn(string model = "TP8_88P", bool serial = false)
         {
             string where = "tcp " + FreePort();
             if (serial)
@@ -48,7 +48,7 @@ namespace TORDABEX.CalviLia.Tests
                 Wait(() => File.Exists(SerialPath) && File.Exists(dir + "/panel"), "the pty pair");
                 where = "serial " + dir + "/panel";
             }
-            var info = new ProcessStartInfo("mono", $"\"{Folder}/PanelStandIn.exe\" {where} {model} \"{Folder}/layout.txt\" {userCode}")
+            var info = new ProcessStartInfo("mono", $"\"{Folder}/PanelStandIn.exe\" {where} {model} \"{Folder}/layout.txt\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
