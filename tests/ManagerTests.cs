@@ -54,6 +54,19 @@ namespace TORDABEX.CalviLia.Tests
         }
 
         [Fact]
+        public void StrayBytesOnTheSerialLineAreNotTakenForTheReply()
+        {
+            using (var panel = new TestPanel("TP20_440", serial: true))
+            {
+                System.IO.File.WriteAllBytes(System.IO.Path.GetDirectoryName(panel.StandIn.SerialPath) + "/panel", new byte[] { 0x00, 0x00, 0x04, 0x00, 0x9a, 0x3c });
+                System.Threading.Thread.Sleep(300);
+
+                Assert.True(Manager.RequestForGeneralStatus(panel.Id, out Handshake handshake));
+                Assert.True(handshake.Ok);
+            }
+        }
+
+        [Fact]
         public void UpdateConfigurationReadsModelZonesAndProgramsInBatches()
         {
             using (var panel = new TestPanel("TP20_440"))

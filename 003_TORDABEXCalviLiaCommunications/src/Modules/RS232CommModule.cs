@@ -38,6 +38,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
         /// </summary>
         protected override byte[] Exchange(byte[] rawRequestData, int blockSize, int expectedDataSize, out List<byte> response)
         {
+            _port.DiscardInBuffer();
             _port.Write(rawRequestData, 0, rawRequestData.Length);
             response = new List<byte>(Read(3));
             response.AddRange(Read(response[2] + 2));
