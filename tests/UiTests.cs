@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TORDABEX.CalviLia.Common.UI;
 using TORDABEX.CalviLia.Communications;
@@ -100,6 +101,13 @@ namespace TORDABEX.CalviLia.Tests
                 {
                     button.PerformClick();
                     PumpUntil(() => console.Text.Contains("Configuration - END") && button.Enabled, "the configuration");
+
+                    // A load that throws is told as an error, not as the earlier configuration.
+                    Find<TextBox>(control, "txtPort").Text = "40000";
+                    button.PerformClick();
+                    PumpUntil(() => console.Text.Contains("Error: Can't retrieve configuration: ") && button.Enabled, "the error of the port");
+                    Assert.Single(Regex.Matches(console.Text, "Configuration - END"));
+                    Find<TextBox>(control, "txtPort").Text = standIn.Port.ToString();
                 }
                 finally
                 {

@@ -44,7 +44,7 @@ namespace TORDABEX.CalviLia.Common.UI
 
         public bool ShowLoadConfigurationButton
         {
-            get => btnLoadConfiguration.Enabled;
+            get => btnLoadConfiguration.Visible;
             set
             {
                 btnLoadConfiguration.Enabled = value;
@@ -77,6 +77,7 @@ namespace TORDABEX.CalviLia.Common.UI
             if (CalviLiaSettings.Default.DevMode_Enable)
             {
                 txtUserCode.UseSystemPasswordChar = false;
+                txtUserCode.PasswordChar = '\0';
             }
             else
             {
@@ -119,8 +120,10 @@ namespace TORDABEX.CalviLia.Common.UI
                 // instead of inside the task.
                 throw new ArgumentNullException("Property ConfigurationSaver is null, it is needed for process");
             }
-            // The load runs on a thread-pool thread; the continuation runs however that task ends,
-            // so the button is re-enabled even if the load throws.
+            // The text boxes are read here, on the UI thread. The load runs on a thread-pool thread;
+            // the continuation runs however that task ends, so the button is re-enabled even if
+            // the load throws.
+            var settings = SettingsAsDictionary;
             Task.Factory
                 .StartNew(() =>
                 {
@@ -129,16 +132,16 @@ namespace TORDABEX.CalviLia.Common.UI
                     Log("Configuration - REQUESTED.\n");
                     // The out argument writes _conf directly, which CalviLiaUserConfiguration
                     // exposes; the model is discarded.
-                    CalviLiaManager.Instance.UpdateConfiguration(Settings.PanelId, ConfigurationSaver, out _conf, out ICalviLiaModel model, out message);
+                    CalviLiaManager.Instance.UpdateConfiguration(CalviLiaSettings.From(settings).PanelId, ConfigurationSaver, out _conf, out ICalviLiaModel model, out message);
                     watch.Stop();
                 })
                 .ContinueWith((Task task) =>
                 {
-                    // A null _conf means no configuration came back; message then holds the text
-                    // set by UpdateConfiguration.
-                    if (_conf == null)
+                    // A load that threw, or a null _conf, means no configuration came back; the
+                    // error is the exception's message or the text set by UpdateConfiguration.
+                    if (task.IsFaulted || _conf == null)
                     {
-                        Log($"Error: Can't retrieve configuration: {message}");
+                        Log($"Error: Can't retrieve configuration: {task.Exception?.GetBaseException().Message ?? message}");
                     }
                     else
                     {
