@@ -36,9 +36,9 @@ namespace TORDABEX.CalviLia.Tests
         /// </summary>
         public string SerialPath { get; }
 
-        public StandIn(string model = "TP8_88P", bool serial = false)
+        public StandIn(string model = "TP8_88P", bool serial = false, int port = 0)
         {
-            string where = "tcp " + FreePort();
+            string where = "tcp " + (port != 0 ? port : FreePort());
             if (serial)
             {
                 string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -67,7 +67,7 @@ namespace TORDABEX.CalviLia.Tests
         /// <summary>
         /// A free port below 32768, since the settings keep the port in a short.
         /// </summary>
-        private static int FreePort()
+        public static int FreePort()
         {
             for (int port = 20000 + new Random().Next(10000); ; port++)
             {
@@ -121,6 +121,52 @@ namespace TORDABEX.CalviLia.Tests
                 if (watch.Elapsed.TotalSeconds > seconds) throw new TimeoutException("Waited in vain for " + what);
                 Thread.Sleep(20);
             }
+        }
+    }
+
+    /// <summary>
+    /// A TCP relay in front of the stand-in that hands on each piece of its replies in two halves,
+    /// 100 ms apart, as a reply that is split over several segments arrives.
+    /// </summary>
+    internal sealed class SplittingRelay : IDisposable
+    {
+        private readonly TcpListener _listener;
+
+        public int Port { get; } = StandIn.FreePort();
+
+        public SplittingRelay(int panelPort)
+        {
+            _listener = new TcpListener(IPAddress.Loopback, Port);
+            _listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient module = _listener.AcceptTcpClient())
+                    using (var panel = new TcpClient("127.0.0.1", panelPort))
+                    {
+                        module.NoDelay = true;
+                        NetworkStream toModule = module.GetStream(), toPanel = panel.GetStream();
+                        new Thread(() => { try { toModule.CopyTo(toPanel); } catch (IOException) { } }) { IsBackground = true }.Start();
+                        var buffer = new byte[4096];
+                        for (int n; (n = toPanel.Read(buffer, 0, buffer.Length)) > 0;)
+                        {
+                            toModule.Write(buffer, 0, n / 2);
+                            Thread.Sleep(100);
+                            toModule.Write(buffer, n / 2, n - n / 2);
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // The relay ends with either side.
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            _listener.Stop();
         }
     }
 

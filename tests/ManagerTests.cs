@@ -17,6 +17,16 @@ namespace TORDABEX.CalviLia.Tests
     {
         private static CalviLiaManager Manager => CalviLiaManager.Instance;
 
+        /// <summary>
+        /// Registers a panel at 127.0.0.1:port, whatever listens there.
+        /// </summary>
+        private static void InitAt(string id, int port)
+        {
+            var settings = CalviLiaSettings.From(new System.Collections.Generic.Dictionary<string, string> { { "Ethernet_IP", "127.0.0.1" }, { "Ethernet_Port", port.ToString() }, { "PanelId", id } });
+            Manager.Init(id, settings, new RecordingEventSender(), out string message);
+            Assert.Equal("Panel " + id + " initialized ok.", message);
+        }
+
         [Fact]
         public void InitOverEthernetConnectsAndSecondInitOnlyReports()
         {
@@ -31,6 +41,22 @@ namespace TORDABEX.CalviLia.Tests
                 // The IV reached the stand-in: it deciphers the request and the reply comes back.
                 Assert.True(Manager.RequestForGeneralStatus(panel.Id, out Handshake handshake));
                 Assert.Single(panel.StandIn.Lines, l => l == "Connected");
+            }
+
+            // A panel that can't be reached at Init is connected once it listens.
+            int port = StandIn.FreePort();
+            try
+            {
+                InitAt("unreachable", port);
+                using (var standIn = new StandIn(port: port))
+                {
+                    standIn.WaitFor("Connected");
+                    Assert.True(Manager.RequestForGeneralStatus("unreachable", out Handshake handshake));
+                }
+            }
+            finally
+            {
+                Manager.Stop("unreachable");
             }
         }
 
@@ -163,6 +189,25 @@ namespace TORDABEX.CalviLia.Tests
                 Assert.Equal(CalviLiaModel.GetModel(CalviLiaModelCodes.TP8_88PE).ControlPanelTypeId, status.ControlPanelTypeId);
                 Assert.True(status.GeneralPowerFailureStatus);
                 Assert.False(status.GeneralLowBatteryStatus);
+            }
+
+            // A reply that comes in several segments is read whole, and the next one in step.
+            using (var standIn = new StandIn())
+            using (var relay = new SplittingRelay(standIn.Port))
+            {
+                try
+                {
+                    InitAt("split", relay.Port);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        Assert.True(Manager.RequestForGeneralStatus("split", out Handshake handshake));
+                        Assert.True(handshake.Ok);
+                    }
+                }
+                finally
+                {
+                    Manager.Stop("split");
+                }
             }
         }
 

@@ -59,11 +59,12 @@ namespace TORDABEX.CalviLia.Communications.Modules
                 _initializationVector = GetInitializationVector();
                 _crypto = new CryptoManager_NetFramework(_passPhrase, _initializationVector);
                 // Connect logs a failure and still returns the socket, so a failed first connect
-                // is left for the background loop to retry.
+                // is left for the background loop to retry, and the IV goes out when it connects.
                 _socket = Connect();
 
                 /// Envia o IV de uma vez apenas logo após a conexão do socket ser feita.
-                SendIV();
+                if (_socket.Connected)
+                    SendIV();
             }
 
             /// Inicia task para verificar se socket está conectado.
@@ -102,6 +103,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
                             _crypto = new CryptoManager_NetFramework(_passPhrase, _initializationVector);
 
                             /// Reconecta o socket.
+                            _socket.Close();
                             _socket = Connect();
 
                             /// Envia o IV de uma vez apenas logo após a conexão do socket ser feita.
@@ -119,15 +121,13 @@ namespace TORDABEX.CalviLia.Communications.Modules
                 Thread.Sleep(100);
             }
 
-            // Runs once after Stop. The socket is shut down and closed only if it is still
-            // connected.
-            if (_socket.Connected)
+            // Runs once after Stop. The socket is shut down if it is still connected, and closed
+            // either way.
+            lock (_syncObject)
             {
-                lock (_syncObject)
-                {
+                if (_socket.Connected)
                     _socket.Shutdown(SocketShutdown.Both);
-                    _socket.Close();
-                }
+                _socket.Close();
             }
         }
 
@@ -580,9 +580,9 @@ namespace TORDABEX.CalviLia.Communications.Modules
         }
 
         /// <summary>
-        /// Reads into a buffer of the given size and reads again only while a read fills it
-        /// completely. With the default of one million bytes, a reply usually comes from a single
-        /// read.
+        /// Reads into a buffer of the given size and reads again while a read fills it completely
+        /// or the deciphered reply still lacks part of its frame, as a reply may come in several
+        /// segments.
         /// </summary>
         private List<byte> Receive(int expectedDataSize)
         {
@@ -598,8 +598,17 @@ namespace TORDABEX.CalviLia.Communications.Modules
                 received = _socket.Receive(buffer, 0, buffer.Length, SocketFlags.None);
                 data.AddRange(buffer.Take(received));
             }
-            while (received == buffer.Length);
+            while (received == buffer.Length || (received > 0 && FrameIsShort(_crypto.Decrypt(data.ToArray()))));
             return data;
+        }
+
+        /// <summary>
+        /// Whether a reply that begins with STX is shorter than its frame: STX, command, data
+        /// length, then the data and the two CRC bytes.
+        /// </summary>
+        private static bool FrameIsShort(byte[] reply)
+        {
+            return reply.Length > 0 && reply[0] == 2 && (reply.Length < 5 || reply.Length < reply[2] + 5);
         }
 
         private byte[] CompleteWithZeros(byte[] input, int length)

@@ -3,14 +3,10 @@ namespace TORDABEX.CalviLia.Communications.Protocol
     /// <summary>
     /// Values are protocol command codes and are not in declaration order: detailed zone status II
     /// is 30 but is listed after 15. The gap at 31 has no member. Unknown is 0xFF, outside every
-    /// defined code, so every value fits in one byte. Both SendKeysOnTheVirtualConsole and
-    /// RequestForRemoteControlCescription have the value 22. C# allows members with equal values,
-    /// but a switch cannot list both as cases, and converting 22 back to a name gives only one of
-    /// them. Any code that tells the two commands apart must use something other than the enum
-    /// value. Members from 16 to 22 are the specific commands that change panel state rather than
-    /// read it. Members from 32 up read the panel's own settings and descriptions for automatic
-    /// identification. When adding a member, check that its code is not already taken, because the
-    /// compiler will not reject a duplicate.
+    /// defined code, so every value fits in one byte. Members from 16 to 22 are the specific
+    /// commands that change panel state rather than read it. Members from 32 up read the panel's
+    /// own settings and descriptions for automatic identification. When adding a member, check
+    /// that its code is not already taken, because the compiler will not reject a duplicate.
     /// </summary>
     public enum ProtocolCommandsForRequests
     {
@@ -200,7 +196,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol
         /// <summary>
         /// Request for remote control description.
         /// </summary>
-        RequestForRemoteControlCescription = 22,
+        RequestForRemoteControlCescription = 38,
 
         /// <summary>
         /// The unknown request.

@@ -60,12 +60,11 @@ namespace TORDABEX.CalviLia.Communications.Protocol
 		#region private methods
 
 		/// <summary>
-		/// Enum.Parse on the numeric text never throws for an undefined byte. It yields an unnamed
-		/// enum value instead of Unknown.
+		/// A byte that names no response command gives Unknown.
 		/// </summary>
 		protected override void SetCommand(byte b)
 		{
-			this._command = (ProtocolCommandsForResponses)System.Enum.Parse(typeof(ProtocolCommandsForResponses), b.ToString());
+			this._command = System.Enum.IsDefined(typeof(ProtocolCommandsForResponses), (int)b) ? (ProtocolCommandsForResponses)b : ProtocolCommandsForResponses.Unknown;
 		}
 
 		#endregion private methods
