@@ -86,7 +86,7 @@ namespace TORDABEX.CalviLia.Communications
                 Settings = settings,
                 CommModule = commModule,
                 Listener = listener,
-                ToOtherSysteEventSender = eventSender,
+                ToOtherSystemEventSender = eventSender,
                 SharedQueueOfMessages = queueOfMessages,
                 SharedARE = are,
             };
@@ -108,7 +108,7 @@ namespace TORDABEX.CalviLia.Communications
                 GetProcessData(panelId, out processData);
                 // The listener starts before the event sender.
                 processData.Listener.Start(processData.Settings.CalviLiaModel, conf);
-                processData.ToOtherSysteEventSender.Start();
+                processData.ToOtherSystemEventSender.Start();
                 message = "Ok";
                 return true;
             }
@@ -127,7 +127,7 @@ namespace TORDABEX.CalviLia.Communications
             {
                 processData.CommModule.Stop();
                 processData.Listener.Stop();
-                processData.ToOtherSysteEventSender.Stop();
+                processData.ToOtherSystemEventSender.Stop();
             }
         }
 
@@ -142,7 +142,7 @@ namespace TORDABEX.CalviLia.Communications
                 {
                     processData.CommModule.Stop();
                     processData.Listener.Stop();
-                    processData.ToOtherSysteEventSender.Stop();
+                    processData.ToOtherSystemEventSender.Stop();
                     Logger.LogInfo(LogSources.CalviLiaManager, "Panel '" + panelId + "' stopped.");
                 }
                 else
@@ -186,7 +186,7 @@ namespace TORDABEX.CalviLia.Communications
             ICommModule commModule;
             CalviLiaSettings settings;
             GetProcessData(panelId, out commModule, out settings);
-            return commModule.RequestForEventSyncrhronization(settings.UserCode, out handshake);
+            return commModule.RequestForEventSynchronization(settings.UserCode, out handshake);
         }
 
         public bool RequestForClock(string panelId, out Handshake handshake)
@@ -391,9 +391,9 @@ namespace TORDABEX.CalviLia.Communications
 
             if (SupportsConfigRequest(model.ModelCode))
             {
-                Handshakes handshakes;
-                RequestForZoneSettings(panelId, 1, zonesQuantity, out handshakes);
-                zonesSettings = CommandResponseBase.Create<ZoneSettingsResponse>(handshakes);
+                Handshakes zoneSettingsHandshakes;
+                RequestForZoneSettings(panelId, 1, zonesQuantity, out zoneSettingsHandshakes);
+                zonesSettings = CommandResponseBase.Create<ZoneSettingsResponse>(zoneSettingsHandshakes);
                 // Descriptions are fetched only up to the last zone whose status type is known,
                 // e.g. known zones 1-5 and 9 give zones 1-9.
                 short toZoneId = zonesQuantity;
@@ -405,13 +405,13 @@ namespace TORDABEX.CalviLia.Communications
                         toZoneId = (short)(i + 1);
                     }
                 }
-                Handshakes handshakes2;
-                RequestForZoneDescription(panelId, 1, toZoneId, out handshakes2);
-                zonesDescriptions = CommandResponseBase.Create<ZoneDescriptionResponse>(handshakes2);
+                Handshakes zoneDescriptionHandshakes;
+                RequestForZoneDescription(panelId, 1, toZoneId, out zoneDescriptionHandshakes);
+                zonesDescriptions = CommandResponseBase.Create<ZoneDescriptionResponse>(zoneDescriptionHandshakes);
                 short programsQuantity = model.ProgramsQuantity;
-                Handshakes handshakes3;
-                RequestForProgramDescription(panelId, 1, programsQuantity, out handshakes3);
-                programsDescriptions = CommandResponseBase.Create<ProgramDescriptionResponse>(handshakes3);
+                Handshakes programDescriptionHandshakes;
+                RequestForProgramDescription(panelId, 1, programsQuantity, out programDescriptionHandshakes);
+                programsDescriptions = CommandResponseBase.Create<ProgramDescriptionResponse>(programDescriptionHandshakes);
                 // Run after both responses, because naming depends on which programs the zones
                 // refer to.
                 AddNonNamedPrograms(programsDescriptions.Descriptions, zonesSettings);
@@ -499,7 +499,7 @@ namespace TORDABEX.CalviLia.Communications
             public ICommModuleListener Listener { get; internal set; }
             public CalviLiaSettings Settings { get; internal set; }
             public ICommModule CommModule { get; internal set; }
-            public IToOtherSystemEventSender ToOtherSysteEventSender { get; internal set; }
+            public IToOtherSystemEventSender ToOtherSystemEventSender { get; internal set; }
             public ConcurrentQueue<IntraSystemsMessage> SharedQueueOfMessages { get; internal set; }
         }
         #endregion
@@ -535,12 +535,12 @@ namespace TORDABEX.CalviLia.Communications
                 short to = (short)(from + itemsPerPacket - 1);
 
                 // Caps the last packet at the requested end id, e.g. 61-75 becomes 61-64.
-                short zonesToBeAdded = (to >= toItemId) ? toItemId : to;
+                short lastItemIdOfPacket = (to >= toItemId) ? toItemId : to;
                 Logger.LogInfo(LogSources.CalviLiaManager,
                     string.Format("Panel '{0}' - Requesting data for {1}s ({2}): IDs from {3} to {4}.", 
-                    panelId, itemType.ToString(), funcName, from, zonesToBeAdded));
+                    panelId, itemType.ToString(), funcName, from, lastItemIdOfPacket));
 
-                T handshake = requestToPanelFunction.Invoke(userCode, from, zonesToBeAdded);
+                T handshake = requestToPanelFunction.Invoke(userCode, from, lastItemIdOfPacket);
                 handshakes.Add(handshake);
             }
             return true;

@@ -264,7 +264,7 @@ namespace TORDABEX.CalviLia.Tests
                 Assert.True(Manager.RequestForInputExpansionStatus(panel.Id, 1, 3, out Handshake handshake));
 
                 var expansions = CommandResponseBase.Create<InputExpansionStatusResponse>(handshake).InputExpansions;
-                Assert.Equal("ModulePresentOnTheBus ModuleHasBeenLost NotRecognisedBytTheBus", string.Join(" ", expansions.Select(e => e.PresenceStatus)));
+                Assert.Equal("ModulePresentOnTheBus ModuleHasBeenLost NotRecognisedByTheBus", string.Join(" ", expansions.Select(e => e.PresenceStatus)));
             }
         }
 

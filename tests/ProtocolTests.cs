@@ -138,7 +138,7 @@ namespace TORDABEX.CalviLia.Tests
         {
             var program = CommandResponseBase.Create<ProgramStatusResponse>(new byte[] { 0x55 }).ProgramStatuses[0];
 
-            Assert.Equal(ProgramStatuses.ProgramParset, program.CurrentProgramStatus);
+            Assert.Equal(ProgramStatuses.ProgramPartset, program.CurrentProgramStatus);
             Assert.True(program.PreAlarm);
             Assert.False(program.Alarm);
             Assert.True(program.AlarmMemory);
@@ -149,7 +149,7 @@ namespace TORDABEX.CalviLia.Tests
         {
             var expansions = CommandResponseBase.Create<InputExpansionStatusResponse>(new byte[] { 1, 0, 1, 0, 0, 2, 0, 2, 0, 0, 3, 0, 0, 0, 0, 9 }).InputExpansions;
 
-            Assert.Equal("ModulePresentOnTheBus ModuleHasBeenLost NotRecognisedBytTheBus", string.Join(" ", expansions.Select(e => e.PresenceStatus)));
+            Assert.Equal("ModulePresentOnTheBus ModuleHasBeenLost NotRecognisedByTheBus", string.Join(" ", expansions.Select(e => e.PresenceStatus)));
         }
     }
 }

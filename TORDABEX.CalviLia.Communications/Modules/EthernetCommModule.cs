@@ -162,7 +162,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
             data.AddRange(BitConverter.GetBytes(toProgramId));
             return RequestFor(userCode, ProtocolCommandsForRequests.RequestForProgramStatus, data.ToArray(), out handshake, EthernetCommModule.BUFFER_SIZE);
         }
-        public bool RequestForEventSyncrhronization(string userCode, out Handshake handshake)
+        public bool RequestForEventSynchronization(string userCode, out Handshake handshake)
         {
             return RequestFor(userCode, ProtocolCommandsForRequests.RequestForEventDownloadSyncronization, out handshake, EthernetCommModule.BUFFER_SIZE);
         }
@@ -213,14 +213,14 @@ namespace TORDABEX.CalviLia.Communications.Modules
                     Handshake handshake = null;
                     // Each run starts right after the previous one. With the numbers above, run 3
                     // starts at zone 91.
-                    var userCodeStartZoneIdToRequest = (short)(k * numberOfZonesPerRun + fromZoneId);
-                    var userCodeEndZoneIdToRequest = (short)(userCodeStartZoneIdToRequest + (numberOfZonesPerRun - 1));
+                    var startZoneIdToRequest = (short)(k * numberOfZonesPerRun + fromZoneId);
+                    var endZoneIdToRequest = (short)(startZoneIdToRequest + (numberOfZonesPerRun - 1));
                     // The last run is clamped to the requested end, so run 3 asks for zones 91 to
                     // 100 rather than 91 to 120.
-                    var endZoneId = userCodeEndZoneIdToRequest < toZoneId ? userCodeEndZoneIdToRequest : toZoneId;
+                    var endZoneId = endZoneIdToRequest < toZoneId ? endZoneIdToRequest : toZoneId;
 
                     var data = new List<byte>();
-                    data.AddRange(BitConverter.GetBytes(userCodeStartZoneIdToRequest));
+                    data.AddRange(BitConverter.GetBytes(startZoneIdToRequest));
                     data.AddRange(BitConverter.GetBytes(endZoneId));
 
                     bool success = false;
@@ -306,10 +306,10 @@ namespace TORDABEX.CalviLia.Communications.Modules
             handshake.Response = new ResponseMessage(responseData);
             handshake.Response.EncryptedBytes = response;
             string message;
-            var sucess = handshake.Response.TryParse(out message);
+            var success = handshake.Response.TryParse(out message);
             handshake.Message = message;
 
-            if (sucess && handshake.Response != null)
+            if (success && handshake.Response != null)
             {
                 return true;
             }

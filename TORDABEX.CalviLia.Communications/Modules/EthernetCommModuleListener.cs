@@ -118,7 +118,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
             {
                 case ProgramStatuses.ProgramArmed:
                     return CalviLiaState.Program_Armed;
-                case ProgramStatuses.ProgramParset:
+                case ProgramStatuses.ProgramPartset:
                     return CalviLiaState.Program_PartialSet;
                 case ProgramStatuses.ProgramDisconnected:
                     return CalviLiaState.Program_Disabled;

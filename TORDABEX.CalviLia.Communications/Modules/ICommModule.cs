@@ -14,7 +14,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
         bool RequestForGeneralStatus(string userCode, out Handshake handshake);
         Handshakes RequestForDetailedZoneStatus(string userCode, short fromZoneId, short toZoneId, ProtocolCommandsForRequests command = ProtocolCommandsForRequests.RequestForDetailedZoneStatus);
         bool RequestForProgramStatus(string userCode, short fromProgramId, short toProgramId, out Handshake handshake);
-        bool RequestForEventSyncrhronization(string userCode, out Handshake handshake);
+        bool RequestForEventSynchronization(string userCode, out Handshake handshake);
         bool RequestForClock(string userCode, out Handshake handshake);
         bool RequestForInputExpansionStatus(string userCode, short fromExpansionId, short toExpansionId, out Handshake handshake);
         bool SendCommandToProgram(string userCode, short programId, ProtocolCommands.ProgramCommands command, out Handshake handshake, out string message);

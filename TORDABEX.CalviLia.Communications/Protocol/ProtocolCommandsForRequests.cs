@@ -196,7 +196,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol
         /// <summary>
         /// Request for remote control description.
         /// </summary>
-        RequestForRemoteControlCescription = 38,
+        RequestForRemoteControlDescription = 38,
 
         /// <summary>
         /// The unknown request.

@@ -21,8 +21,8 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 				// 2 starts at 17.
 				var firstIndex = iCounter * BytesPerItem + 1;
 				var itemBytes = CommunicationUtils.GetBytes(data, firstIndex, BytesPerItem);
-				var zoneSettings = FillFields(itemBytes);
-				Add(iCounter, zoneSettings);
+				var item = FillFields(itemBytes);
+				Add(iCounter, item);
 			}
 		}
 		

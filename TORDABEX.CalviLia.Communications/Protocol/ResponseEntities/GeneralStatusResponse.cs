@@ -15,19 +15,19 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 			// are counted depends on CommunicationUtils.
 			this.ControlPanelTypeId = CommunicationUtils.GetByte(data, 6);
 
-			var speificStatusBits = CommunicationUtils.GetBitsFromByte(data, 9);
-			this.GeneralLowBatteryStatus = speificStatusBits[2];
-			this.GeneralPowerFailureStatus = speificStatusBits[3];
+			var specificStatusBits = CommunicationUtils.GetBitsFromByte(data, 9);
+			this.GeneralLowBatteryStatus = specificStatusBits[2];
+			this.GeneralPowerFailureStatus = specificStatusBits[3];
 
 			// Byte 10 supplies the telephone-line, access-denied and GSM flags from bits 1, 4 and
 			// 7.
-			var oldspeificStatusBits = CommunicationUtils.GetBitsFromByte(data, 10);
-			this.PSTNTelephoneLineStatus = oldspeificStatusBits[1];
-			this.AccessDeniedStatusActive_ForFalseKeyAndCode = oldspeificStatusBits[4];
-			this.GSMStatus = oldspeificStatusBits[7];
+			var oldSpecificStatusBits = CommunicationUtils.GetBitsFromByte(data, 10);
+			this.PSTNTelephoneLineStatus = oldSpecificStatusBits[1];
+			this.AccessDeniedStatusActive_ForFalseKeyAndCode = oldSpecificStatusBits[4];
+			this.GSMStatus = oldSpecificStatusBits[7];
 
-			var oldspeificStatusBits2 = CommunicationUtils.GetBitsFromByte(data, 11);
-			this.GeneralTamperAlarm = oldspeificStatusBits2[0];
+			var oldSpecificStatusBits2 = CommunicationUtils.GetBitsFromByte(data, 11);
+			this.GeneralTamperAlarm = oldSpecificStatusBits2[0];
 		}
 
 

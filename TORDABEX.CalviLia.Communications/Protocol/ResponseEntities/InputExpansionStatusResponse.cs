@@ -37,10 +37,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		#region properties
 
-		/// <summary>
-		/// Counts expansions, not zones.
-		/// </summary>
-		public short ZonesQuantity
+		public short ExpansionsQuantity
 		{
 			get { return (short)this.InputExpansions.Count; }
 		}
@@ -62,7 +59,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal enum ModulePresenceStatus
 		{
-			NotRecognisedBytTheBus = 0,
+			NotRecognisedByTheBus = 0,
 			ModuleHasBeenLost = 1,
 			ModulePresentOnTheBus = 2,
 		}
@@ -77,7 +74,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 		{
 			if (!a && !b)
 			{
-				this.PresenceStatus = ModulePresenceStatus.NotRecognisedBytTheBus;
+				this.PresenceStatus = ModulePresenceStatus.NotRecognisedByTheBus;
 				return;
 			}
 			if (b)

@@ -6,7 +6,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
         /// Values 0x00 to 0x07 are contiguous, so a status byte above 0x07 matches no member.
         /// </summary>
         ProgramInStandBy = 0x00,
-        ArmingPhase_ExclusionTimeTunning = 0x01,
+        ArmingPhase_ExclusionTimeRunning = 0x01,
         ArmingPhase_ExitTimeRunning = 0x02,
         /// <summary>
         /// Only this value means the program is fully armed. Values 0x01 and 0x02 are still the
@@ -14,7 +14,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
         /// </summary>
         ProgramArmed = 0x03,
         EndOfByPass = 0x04,
-        ProgramParset = 0x05,
+        ProgramPartset = 0x05,
         EndOfByPass_SignalingActive = 0x06,
         ProgramDisconnected = 0x07
     }

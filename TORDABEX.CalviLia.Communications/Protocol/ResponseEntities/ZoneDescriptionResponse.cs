@@ -68,14 +68,14 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 			// The width grows to three digits only above 99 zones. With 100 zones the names run
 			// Z_001 to Z_100, and with 40 zones Z_01 to Z_40.
-			var D = model.ZonesQuantity > 99 ? "D3" : "D2";
+			var digitsFormat = model.ZonesQuantity > 99 ? "D3" : "D2";
 
 			// Descriptions is null until InitializeCollection runs, so this call must come before
 			// the loop.
 			result.InitializeCollection(model.ZonesQuantity);
 
 			for (int z = 0; z < model.ZonesQuantity; z++)
-				result.Descriptions[z] = "Z_" + (z + 1).ToString(D);
+				result.Descriptions[z] = "Z_" + (z + 1).ToString(digitsFormat);
 
 			return result;
 		}
