@@ -177,7 +177,7 @@ namespace TORDABEX.CalviLia.Communications
             // Detailed status is fetched in one call; the 2 bytes per item are passed along but
             // not used to split packets.
             RequestForDataWithCommand(panelId, settings.UserCode, CalviLiaItemType.Zone, fromZoneId,
-                toZoneId, request, "Status", 2, out handshakes, ProtocolCommandsForRequests.RequestForDetailedZoneStatus);
+                toZoneId, request, "Status", ZoneExtendedStatusResponse.BYTES_PER_ZONE, out handshakes, ProtocolCommandsForRequests.RequestForDetailedZoneStatus);
             return handshakes.Ok;
         }
 
@@ -281,7 +281,7 @@ namespace TORDABEX.CalviLia.Communications
             GetProcessData(panelId, out commModule, out settings);
             Func<string, short, short, Handshake> request = commModule.RequestForZoneSettings;
             RequestForData(panelId, settings.UserCode, CalviLiaItemType.Zone, fromZoneId,
-                toZoneId, request, "Settings", 8, out handshakes);
+                toZoneId, request, "Settings", ZoneSettingsResponse.BYTES_PER_ZONE, out handshakes);
             return handshakes.Ok;
         }
 
@@ -294,7 +294,7 @@ namespace TORDABEX.CalviLia.Communications
             Func<string, short, short, Handshake> request = commModule.RequestForZoneDescription;
             // Descriptions take 30 bytes each, so 4 items fit per request packet.
             RequestForData(panelId, settings.UserCode, CalviLiaItemType.Zone, fromZoneId,
-                toZoneId, request, "Description", 30, out handshakes);
+                toZoneId, request, "Description", ZoneDescriptionResponse.BYTES_PER_ZONE, out handshakes);
             return handshakes.Ok;
         }
 
@@ -305,7 +305,7 @@ namespace TORDABEX.CalviLia.Communications
             GetProcessData(panelId, out commModule, out settings);
             Func<string, short, short, Handshake> request = commModule.RequestForProgramDescription;
             RequestForData(panelId, settings.UserCode, CalviLiaItemType.Program, fromProgramId,
-                toProgramId, request, "Description", 30, out handshakes);
+                toProgramId, request, "Description", ProgramDescriptionResponse.BYTES_PER_PROGRAM, out handshakes);
             return handshakes.Ok;
         }
 
@@ -527,7 +527,7 @@ namespace TORDABEX.CalviLia.Communications
             short countOfPackets = (short)(diff / itemsPerPacket);
             // Rounds up for a partial last packet: 64 zones at 8 bytes give 64/15 = 4 full packets
             // plus 1, so 5.
-            if (diff % (120 / bytesPerItem) > 0) countOfPackets++;
+            if (diff % itemsPerPacket > 0) countOfPackets++;
 
             for (int i = 0; i < countOfPackets; i++)
             {
@@ -558,9 +558,6 @@ namespace TORDABEX.CalviLia.Communications
             ProtocolCommandsForRequests command = ProtocolCommandsForRequests.RequestForDetailedZoneStatus)
             where T : Handshakes
         {
-            handshakes = new Handshakes();
-            // The passed command is used as given; the first assignment is replaced by the call's
-            // result.
             handshakes = requestToPanelFunction.Invoke(userCode, fromZoneId, toZoneId, command);
             return true;
         }

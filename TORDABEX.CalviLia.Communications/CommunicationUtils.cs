@@ -14,16 +14,14 @@ namespace TORDABEX.CalviLia.Communications
         public static byte GetByte(this List<byte> bytes, int fromByteNumber)
         {
             // Position 0 or a position past the end throws ArgumentOutOfRangeException.
-            byte result = bytes[fromByteNumber - 1];
-            return result;
+            return bytes[fromByteNumber - 1];
         }
 
         public static List<byte> GetBytes(this List<byte> bytes, int fromByteNumber, int count)
         {
             // Throws when the 1-based range runs past the end of the list rather than returning a
             // shorter result.
-            List<byte> result = bytes.GetRange(fromByteNumber - 1, count);
-            return result;
+            return bytes.GetRange(fromByteNumber - 1, count);
         }
 
         public static BitArray GetBitsFromByte(this List<byte> bytes, int fromByteNumber)

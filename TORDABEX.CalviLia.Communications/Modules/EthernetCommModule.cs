@@ -202,7 +202,7 @@ namespace TORDABEX.CalviLia.Communications.Modules
                 // This rounds up so a last partial batch still gets its own run. For example, 100
                 // zones at 30 per run give 3 full runs plus a remainder of 10, so 4 runs.
                 short runs = (short)(numberOfZonesToRequest / numberOfZonesPerRun);
-                if ((numberOfZonesToRequest % (120 / bytesPerZone)) > 0)
+                if ((numberOfZonesToRequest % numberOfZonesPerRun) > 0)
                 {
                     runs += 1;
                 }

@@ -65,7 +65,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol
 		internal byte[] FillRawData()
 		{
 			_rawdata = new List<byte>() { };
-			_rawdata.Add(2); // STX
+			_rawdata.Add(STX);
 
 			// add user code
 			var userCode = ConvertUserCode(this._userCode);

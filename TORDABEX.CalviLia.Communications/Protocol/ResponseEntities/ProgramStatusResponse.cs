@@ -51,7 +51,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal override object[] Statuses
 		{
-			get { object[] result = _statuses; return result; }
+			get { return _statuses; }
 		}
 
 		protected override int BytesPerItem

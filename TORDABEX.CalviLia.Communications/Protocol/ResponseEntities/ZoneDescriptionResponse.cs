@@ -36,7 +36,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal override object[] Statuses
 		{
-			get { object[] result = this._descriptions; return result; }
+			get { return this._descriptions; }
 		}
 
 		#endregion protected properties

@@ -71,7 +71,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal override object[] Statuses
 		{
-			get { object[] result = _statuses; return result; }
+			get { return _statuses; }
 		}
 		
 		#endregion properties

@@ -36,7 +36,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal override object[] Statuses
 		{
-			get { object[] result = _settings; return result; }
+			get { return _settings; }
 		}
 
 		#endregion protected properties
@@ -51,7 +51,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 		protected override object FillFields(List<byte> bytes)
 		{
 			// Room for 32 programs, matching the 4 bytes (32 bits) of program bitmap.
-			var settings = new ZoneSettings(32);
+			var settings = new ZoneSettings(MAX_PROGRAMS);
 			// Reads 32 bits from bytes 1 to 4. Bit i marks program i+1 as related to this zone.
 			var bits = CommunicationUtils.GetBitsFromBytes(bytes, 1, 4);
 			
@@ -95,7 +95,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 			for (int zone = 0; zone < count; zone++)
 			{
-				var settings = new ZoneSettings(32);
+				var settings = new ZoneSettings(MAX_PROGRAMS);
 				settings.ZoneStatusType = ZoneStatusType.NormallyClosed;
 
 				// ProgramsQuantity must not exceed 32, the capacity passed to ZoneSettings.

@@ -7,7 +7,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 	{
 		public override string ToString()
 		{
-			var result = string.Format("Isolation_IsActive: {0}, InputAlarm_IsInAlarm: {1}, ZoneTamperStatus_IsInAlarm: {2}, ZoneTamperAlarm_IsInAlarm: {3}, BatteryStatus_IsLow: {4}, Supervision_IsInAlarm: {5}, ActiveZone_IsActive: {6}, LearnedZone_IsLearnt: {7}, Zone_IsConnectionLost: {8}",
+			return string.Format("Isolation_IsActive: {0}, InputAlarm_IsInAlarm: {1}, ZoneTamperStatus_IsInAlarm: {2}, ZoneTamperAlarm_IsInAlarm: {3}, BatteryStatus_IsLow: {4}, Supervision_IsInAlarm: {5}, ActiveZone_IsActive: {6}, LearnedZone_IsLearnt: {7}, Zone_IsConnectionLost: {8}",
 				this.Isolation_IsActive,
 				this.InputAlarm_IsInAlarm,
 				this.ZoneTamperStatus_IsInAlarm,
@@ -17,8 +17,6 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 				this.ActiveZone_IsActive,
 				this.LearnedZone_IsLearnt,
 				this.Zone_IsConnectionLost);
-
-			return result;
 		}
 
 		public bool Isolation_IsActive { get; internal set; }
@@ -66,7 +64,7 @@ namespace TORDABEX.CalviLia.Communications.Protocol.ResponseEntities
 
 		internal override object[] Statuses
 		{
-			get { object[] result = _statuses; return result; }
+			get { return _statuses; }
 		}
 		
 		#endregion properties
