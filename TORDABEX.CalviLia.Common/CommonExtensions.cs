@@ -71,12 +71,12 @@ namespace TORDABEX.CalviLia.Common
                 res[i] = (char)bytes[i];
             return res;
         }
-        public static byte[] ToByteArray(this char[] bytes)
+        public static byte[] ToByteArray(this char[] chars)
         {
-            byte[] res = new byte[bytes.Length];
+            byte[] res = new byte[chars.Length];
             // The cast keeps only the low 8 bits of each char.
-            for (int i = 0; i < bytes.Length; i++)
-                res[i] = (byte)bytes[i];
+            for (int i = 0; i < chars.Length; i++)
+                res[i] = (byte)chars[i];
             return res;
         }
 
